@@ -1,0 +1,110 @@
+// Stand-in for the MovementEffects movement add-on: an Effect moves a value of an object from a
+// start to an end over its duration (the end is read again every frame); a Sequence runs effects
+// in order while its ContinueIf holds. Values are floats, Vector3s or Colors. Runs on Timing.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace MovementEffects
+{
+    public class Effect<T, U>
+    {
+        public float Duration;
+        public Func<T, U, U> RetrieveStart;
+        public Func<T, U> RetrieveEnd;
+        public Action<T, U> OnUpdate;
+        public Action<T> OnDone;
+        public Func<float, float> CalculatePercentDone;
+    }
+
+    public class Sequence<T, U>
+    {
+        public Effect<T, U>[] Effects;
+        public T Reference;
+        public Func<T, bool> ContinueIf;
+        public Action<T> OnComplete;
+    }
+
+    public static class Movement
+    {
+        public static void Run<T, U>(T reference, Effect<T, U> effect)
+        {
+            Run(reference, new Sequence<T, U> { Effects = new[] { effect } }, null);
+        }
+
+        public static void Run<T, U>(T reference, Sequence<T, U> sequence)
+        {
+            Run(reference, sequence, null);
+        }
+
+        public static void Run<T, U>(T reference, Sequence<T, U> sequence, string tag)
+        {
+            Timing.RunCoroutine(Play(reference, sequence, sequence.Effects), Segment.Update, tag);
+        }
+
+        private static IEnumerator<float> Play<T, U>(T reference, Sequence<T, U> sequence, Effect<T, U>[] effects)
+        {
+            object owner = sequence.Reference;
+            T checkedObject = owner == null ? reference : sequence.Reference;
+            U last = default;
+            foreach (Effect<T, U> effect in effects)
+            {
+                U start = effect.RetrieveStart(reference, last);
+                float elapsed = 0f;
+                float percent = 0f;
+                while (percent < 1f)
+                {
+                    yield return 0f;
+                    if (sequence.ContinueIf != null && !sequence.ContinueIf(checkedObject))
+                    {
+                        yield break;
+                    }
+                    elapsed += Time.deltaTime;
+                    percent = effect.Duration > 0f ? Math.Min(elapsed / effect.Duration, 1f) : 1f;
+                    float eased = effect.CalculatePercentDone == null ? percent : effect.CalculatePercentDone(percent);
+                    last = Lerp(start, effect.RetrieveEnd(reference), eased);
+                    effect.OnUpdate(reference, last);
+                }
+                effect.OnDone?.Invoke(reference);
+            }
+            sequence.OnComplete?.Invoke(reference);
+        }
+
+        private static U Lerp<U>(U from, U to, float t)
+        {
+            switch (from)
+            {
+                case float a:
+                    return (U)(object)Mathf.LerpUnclamped(a, (float)(object)to, t);
+                case Vector3 a:
+                    return (U)(object)Vector3.LerpUnclamped(a, (Vector3)(object)to, t);
+                case Color a:
+                    return (U)(object)Color.LerpUnclamped(a, (Color)(object)to, t);
+                default:
+                    throw new NotSupportedException("No movement for values of " + typeof(U));
+            }
+        }
+    }
+
+    public static class Extensions
+    {
+        public static void Run<T, U>(this T reference, Sequence<T, U> sequence)
+        {
+            Movement.Run(reference, sequence, null);
+        }
+
+        /// <summary>Maps the share of time gone (0 to 1) to the share of the way moved.</summary>
+        public static class Easing
+        {
+            public static float Pow2Out(float t) => 1f - Mathf.Pow(1f - t, 2f);
+            public static float Pow3Out(float t) => 1f - Mathf.Pow(1f - t, 3f);
+            public static float Pow4Out(float t) => 1f - Mathf.Pow(1f - t, 4f);
+            public static float Pow5Out(float t) => 1f - Mathf.Pow(1f - t, 5f);
+            public static float Pow4In(float t) => Mathf.Pow(t, 4f);
+            public static float SineIn(float t) => 1f - (float)Math.Cos(t * Math.PI / 2);
+            public static float SineOut(float t) => (float)Math.Sin(t * Math.PI / 2);
+            public static float BounceOut(float t) => Curves.BounceOut(t);
+            public static float ElasticOut(float t) => Curves.ElasticOut(t);
+        }
+    }
+}
