@@ -7,6 +7,9 @@ using UnityEngine;
 /// </summary>
 public class InternetTime : MonoBehaviour
 {
+	/// <summary>The time server asked by NtpTime.</summary>
+	public static string ntpServer = "pool.ntp.org";
+
 	public static double NtpTime()
 	{
 		try
@@ -14,7 +17,7 @@ public class InternetTime : MonoBehaviour
 			byte[] ntpData = new byte[48];
 			// Sets leap indicator 0, version 3, mode 3 (client) in the NTP request header.
 			ntpData[0] = 0x1B;
-			IPAddress[] addresses = Dns.GetHostEntry("pool.ntp.org").AddressList;
+			IPAddress[] addresses = Dns.GetHostEntry(ntpServer).AddressList;
 			Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 			socket.Connect(new IPEndPoint(addresses[0], 123));
 			socket.ReceiveTimeout = 1000;
