@@ -106,6 +106,7 @@ public class GameController : MonoBehaviour {
     public Transform scaleIndicator;
     private float scaleIndicatorTarget;
     private bool camIsMovingDown;
+    private float camMoveStartY;
 
     public GameObject damageIndicator;
 
@@ -450,9 +451,10 @@ public class GameController : MonoBehaviour {
 
             Duration = 0.5f,
 
-            RetrieveStart = (tform, last) => tform.localPosition.y,
+            RetrieveStart = (tform, last) => camMoveStartY = tform.localPosition.y,
 
-            RetrieveEnd = (tform) => (tform.localPosition.y + 20),
+            // The end is read every frame, so it is taken from the start: the camera climbs 20.
+            RetrieveEnd = (tform) => (camMoveStartY + 20),
 
             OnUpdate = (tform, val) =>
             {
