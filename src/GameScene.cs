@@ -103,6 +103,7 @@ public static class GameScene
         game.gemPrefab = gem;
         game.gemCountText = gemCount;
         game.scoreText = scoreGO.AddComponent<TextMeshPro>();
+        game.scoreText.text = "0";
         game.clearBonusText = clearBonus;
         game.skyBoxMat = skyBox;
         game.skyBoxMat2 = skyBoxPower;

@@ -146,7 +146,7 @@ public static class LeanTween
                 continue;
             }
             tween.elapsed += Time.deltaTime;
-            float p = tween.duration > 0f ? Math.Min(tween.elapsed / tween.duration, 1f) : 1f;
+            float p = Movement.Progress(tween.elapsed, tween.duration);
             tween.apply(Ease(tween.ease, p));
             if (p >= 1f)
             {

@@ -60,7 +60,7 @@ namespace MovementEffects
                         yield break;
                     }
                     elapsed += Time.deltaTime;
-                    percent = effect.Duration > 0f ? Math.Min(elapsed / effect.Duration, 1f) : 1f;
+                    percent = Progress(elapsed, effect.Duration);
                     float eased = effect.CalculatePercentDone == null ? percent : effect.CalculatePercentDone(percent);
                     last = Lerp(start, effect.RetrieveEnd(reference), eased);
                     effect.OnUpdate(reference, last);
@@ -68,6 +68,12 @@ namespace MovementEffects
                 effect.OnDone?.Invoke(reference);
             }
             sequence.OnComplete?.Invoke(reference);
+        }
+
+        /// <summary>The share of the duration gone, 1 once it is within rounding of the end.</summary>
+        internal static float Progress(float elapsed, float duration)
+        {
+            return duration > 0f && elapsed < duration - 1e-4f ? elapsed / duration : 1f;
         }
 
         private static U Lerp<U>(U from, U to, float t)

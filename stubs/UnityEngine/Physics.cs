@@ -78,6 +78,11 @@ namespace UnityEngine
                     continue;
                 }
                 c.GetBounds(out Vector3 min, out Vector3 max);
+                // A box scaled to nothing, such as a button still popping in, is not hit.
+                if (min.x >= max.x || min.y >= max.y || min.z >= max.z)
+                {
+                    continue;
+                }
                 if (Entry(ray, min, max, out float distance) && distance <= maxDistance && distance < nearest)
                 {
                     nearest = distance;
