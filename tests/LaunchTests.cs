@@ -6,7 +6,6 @@ public class LaunchTests
     public void LaunchShowsTheSavedGemsAndStations()
     {
         Play.Start("ShowTutorial=1 GemCount=42 BasePower1=3 BonusSpins=2");
-        Play.Wait(1f);
 
         Assert.Equal("42 x", Play.Text("GemCount"));
         Assert.Equal("3", Play.Text("Level1"));

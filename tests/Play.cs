@@ -16,7 +16,7 @@ public static class Play
 {
     private static StringWriter output;
 
-    /// <summary>Starts from saved values given as key=value lines ("" is a first launch).</summary>
+    /// <summary>Starts from saved values given as key=value pairs ("" is a first launch).</summary>
     public static void Start(string savedValues)
     {
         CryptoPlayerPrefs.path = Path.Combine(Path.GetTempPath(), "blocks-test-" + Guid.NewGuid() + ".prefs");
@@ -30,6 +30,8 @@ public static class Play
         Host.LoadScene(GameScene.Name);
         Host.Frame();
         Host.Focus(true);
+        // The menu settles before the player taps.
+        Host.Wait(1f);
     }
 
     public static string Printed => output.ToString();
@@ -60,9 +62,62 @@ public static class Play
         Host.Tap(boxes[index].x, boxes[index].y);
     }
 
+    /// <summary>Taps play and waits for the score to move in.</summary>
+    public static void StartRound()
+    {
+        Tap("PlayButton");
+        Host.Wait(0.5f);
+    }
+
     public static void Wait(float seconds)
     {
         Host.Wait(seconds);
+    }
+
+    /// <summary>Runs frames until the condition holds; fails after the given game time.</summary>
+    public static void WaitUntil(Func<bool> condition, float maxSeconds)
+    {
+        for (int frame = 0; !condition(); frame++)
+        {
+            Assert.True(frame < maxSeconds * 60f, "timed out:\n" + string.Join("\n", Screen));
+            Host.Frame();
+        }
+    }
+
+    public static int Number(string textName)
+    {
+        return int.Parse(Text(textName));
+    }
+
+    /// <summary>Taps a block the player can see; a frame passes when there is none.</summary>
+    public static bool TapABlock()
+    {
+        List<Vector2> blocks = Boxes("Block");
+        if (blocks.Count == 0)
+        {
+            Host.Frame();
+            return false;
+        }
+        Host.Tap(blocks[0].x, blocks[0].y);
+        return true;
+    }
+
+    /// <summary>Taps the middle of a block, a little below its pivot.</summary>
+    public static void TapBlock(Vector3 pivot)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(pivot - new Vector3(0f, 0.4f, 0f));
+        Host.Tap(p.x, p.y);
+    }
+
+    /// <summary>Drags over every gem lying on the floor.</summary>
+    public static void DragOverGems()
+    {
+        foreach (GameObject gem in GameObject.FindGameObjectsWithTag("Gem"))
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(gem.transform.position);
+            Host.Drag(p.x, p.y);
+        }
+        Host.Frame();
     }
 
     public static int Saved(string key)
