@@ -69,6 +69,21 @@ public static class Play
         Host.Wait(0.5f);
     }
 
+    /// <summary>Plays a round without tapping until its game-over screen has settled.</summary>
+    public static void RoundToGameOver()
+    {
+        StartRound();
+        WaitUntil(() => GameController.gameOver, 60f);
+        Host.Wait(2f);
+    }
+
+    /// <summary>Leaves the game-over screen for the menu.</summary>
+    public static void Continue()
+    {
+        Tap("ContinueButton");
+        Host.Wait(1f);
+    }
+
     public static void Wait(float seconds)
     {
         Host.Wait(seconds);

@@ -108,20 +108,75 @@ public class RoundTests
     }
 
     [Fact]
-    public void ClearingEveryPileGivesAClearBonus()
+    public void ClearingEveryPileGivesAClearBonusThatGrowsEachTime()
     {
         Play.Start("ShowTutorial=1");
         Play.StartRound();
+        string bonus = null;
         int scoreBefore = 0;
         Play.WaitUntil(() =>
         {
             scoreBefore = Play.Number("Score");
             Play.TapABlock();
-            return Play.Text("ClearBonus") != null;
+            bonus = Play.Text("ClearBonus");
+            return bonus != null;
         }, 30f);
-
-        Assert.Equal("CLEAR BONUS +3", Play.Text("ClearBonus"));
+        Assert.Equal("CLEAR BONUS +3", bonus);
         Assert.Equal(scoreBefore + 1 + 3, Play.Number("Score"));
+
+        Play.WaitUntil(() =>
+        {
+            Play.TapABlock();
+            return Play.Text("ClearBonus") == "CLEAR BONUS +6";
+        }, 30f);
+    }
+
+    [Fact]
+    public void EachSpawnWeighsAsMuchAsItsLevel()
+    {
+        Play.Start("ShowTutorial=1");
+        Play.StartRound();
+        Play.Wait(3.2f);
+
+        // Spawns at levels 1 to 4 so far.
+        Assert.Equal(1 + 2 + 3 + 4, Blocks.Sum(b => int.Parse(b.GetComponent<TMPro.TextMeshPro>().text)));
+    }
+
+    [Fact]
+    public void CrushingBackUnderTheLimitCancelsTheGameOver()
+    {
+        Play.Start("ShowTutorial=1");
+        Play.StartRound();
+        Play.WaitUntil(() => Play.Text("Warning") != null, 30f);
+        Play.WaitUntil(() =>
+        {
+            Play.TapABlock();
+            return Blocks.Length < 7;
+        }, 2f);
+
+        Play.Wait(4f);
+        Assert.False(GameController.gameOver);
+        Assert.Null(Play.Text("GameOverScore"));
+    }
+
+    [Fact]
+    public void AFullWeightBarLevelsUpAndTheLimitTopsOutAtMax()
+    {
+        Play.Start("ShowTutorial=1 WeightLevelProgress=99");
+        Play.StartRound();
+        Play.WaitUntil(() => Play.TapABlock() && Play.Number("Score") >= 1, 20f);
+        Play.WaitUntil(() => GameController.gameOver, 60f);
+        Play.Wait(2f);
+        Assert.Equal(1, Play.Saved("WeightLevel"));
+        Assert.Equal(0, Play.Saved("WeightLevelProgress"));
+        Play.Continue();
+        Play.StartRound();
+        Assert.Equal("/ 8", Play.Text("BlockLimit"));
+
+        Play.Start("ShowTutorial=1 WeightLevel=12");
+        Play.RoundToGameOver();
+        Assert.Equal("19", Play.Text("WeightLimit"));
+        Assert.Equal("MAX", Play.Text("NextWeightLimit"));
     }
 
     [Fact]
@@ -142,8 +197,7 @@ public class RoundTests
         Assert.Equal(score, Play.Saved("WeightLevelProgress"));
         Assert.Equal(score, Play.Saved("BestScore"));
 
-        Play.Tap("ContinueButton");
-        Play.Wait(1f);
+        Play.Continue();
         Assert.Single(Play.Boxes("PlayButton"));
         Assert.Empty(Host.Errors);
     }

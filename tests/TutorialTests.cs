@@ -25,6 +25,7 @@ public class TutorialTests
             Play.DragOverGems();
             return Play.Text("GemCount") == "10 x";
         }, 10f);
+        Play.Wait(0.5f);
 
         Play.Tap("Upgrade1");
         Assert.Equal("1", Play.Text("Level1"));
