@@ -3,7 +3,7 @@ using Xunit;
 public class LaunchTests
 {
     [Fact]
-    public void LaunchShowsTheSavedGemsAndStations()
+    public void LaunchShowsTheSavedGemsStationsAndSpins()
     {
         Play.Start("ShowTutorial=1 GemCount=42 BasePower1=3 BonusSpins=2");
 
@@ -11,7 +11,10 @@ public class LaunchTests
         Assert.Equal("3", Play.Text("Level1"));
         Assert.Equal("25", Play.Text("Price1"));
         Assert.Single(Play.Boxes("PlayButton"));
-        Assert.Single(Play.Boxes("BonusWheelButton"));
+
+        Play.Tap("BonusWheelButton");
+        Play.Wait(1f);
+        Assert.Equal("SPINS: 2", Play.Text("Spins"));
         Assert.Empty(UnityEngine.Host.Errors);
     }
 }

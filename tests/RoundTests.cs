@@ -64,6 +64,23 @@ public class RoundTests
     }
 
     [Fact]
+    public void ABlockHitTwiceOnTheFrameItIsCrushedIsRemovedOnce()
+    {
+        Play.Start("ShowTutorial=1");
+        Play.StartRound();
+        Play.Wait(1.5f);
+        int count = Blocks.Length;
+        Block block = Blocks[0].GetComponent<Block>();
+
+        // As two shots landing together do.
+        block.GotHit(200);
+        block.GotHit(200);
+        Assert.Equal("1", Play.Text("Score"));
+        Assert.Equal(count - 1, Blocks.Length);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void SeventyFiveTapsGiveFiveSecondsOfPowerMode()
     {
         Play.Start("ShowTutorial=1");
