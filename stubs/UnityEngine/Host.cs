@@ -15,11 +15,7 @@ namespace UnityEngine
         public static float time => (float)Host.now;
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -29,13 +25,13 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
     public static class Host
     {
-        public const float FrameTime = 1f / 60f;
+        internal const float FrameTime = 1f / 60f;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -49,8 +45,6 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
         private static string pendingLoad;
-        private static readonly List<Touch> queuedTouches = new List<Touch>();
-        private static bool queuedMouseDown;
 
         /// <summary>Exceptions thrown by the game's scripts, printed and kept, as the engine's console does.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
@@ -106,8 +100,8 @@ namespace UnityEngine
         /// <summary>Runs one frame, with a tap at a screen pixel: a touch that begins and the mouse button going down.</summary>
         public static void Tap(float x, float y)
         {
-            queuedTouches.Add(new Touch { phase = TouchPhase.Began, position = new Vector2(x, y) });
-            queuedMouseDown = true;
+            Input.touches.Add(new Touch { phase = TouchPhase.Began, position = new Vector2(x, y) });
+            Input.mouseDown = true;
             Input.mouse = new Vector3(x, y, 0f);
             Frame();
         }
@@ -115,7 +109,7 @@ namespace UnityEngine
         /// <summary>Runs one frame with a touch moving over a screen pixel.</summary>
         public static void Drag(float x, float y)
         {
-            queuedTouches.Add(new Touch { phase = TouchPhase.Moved, position = new Vector2(x, y) });
+            Input.touches.Add(new Touch { phase = TouchPhase.Moved, position = new Vector2(x, y) });
             Frame();
         }
 
@@ -181,29 +175,13 @@ namespace UnityEngine
         {
             frame++;
             now = frame / 60.0;
-            Input.touches.Clear();
-            Input.touches.AddRange(queuedTouches);
-            Input.mouseDown = queuedMouseDown;
-            queuedTouches.Clear();
-            queuedMouseDown = false;
-
             FindContacts();
-            foreach (MonoBehaviour b in ActiveBehaviours().Where(b => b.enabled && !b.started))
-            {
-                b.started = true;
-                Send(b, "Start");
-            }
-            foreach (MonoBehaviour b in ActiveBehaviours().Where(b => b.enabled && b.started))
-            {
-                Send(b, "Update");
-            }
+            CallEnabled("Start");
+            CallEnabled("Update");
             MovementEffects.Timing.Tick();
             LeanTween.Tick();
             StepCoroutines(false);
-            foreach (MonoBehaviour b in ActiveBehaviours().Where(b => b.enabled && b.started))
-            {
-                Send(b, "LateUpdate");
-            }
+            CallEnabled("LateUpdate");
             StepCoroutines(true);
 
             Input.touches.Clear();
@@ -223,9 +201,28 @@ namespace UnityEngine
             }
         }
 
+        private static bool IsActive(MonoBehaviour b)
+        {
+            return !b.destroyed && b.gameObject.InScene && b.gameObject.activeInHierarchy;
+        }
+
         private static List<MonoBehaviour> ActiveBehaviours()
         {
-            return behaviours.Where(b => !b.destroyed && b.gameObject.InScene && b.gameObject.activeInHierarchy).ToList();
+            return behaviours.Where(IsActive).ToList();
+        }
+
+        // Start runs once, before a script's first Update; scripts that go inactive on the way are skipped.
+        private static void CallEnabled(string message)
+        {
+            foreach (MonoBehaviour b in behaviours.ToList())
+            {
+                if (!IsActive(b) || !b.enabled || b.started != (message != "Start"))
+                {
+                    continue;
+                }
+                b.started = true;
+                Send(b, message);
+            }
         }
 
         private static void MarkDestroyed(GameObject go)

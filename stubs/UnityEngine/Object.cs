@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        [NonSerialized] internal bool destroyed;
+        internal bool destroyed;
 
         public virtual string name { get; set; }
 
@@ -40,11 +40,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return base.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return name;
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -77,9 +72,9 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         public string tag = "Untagged";
-        [NonSerialized] internal bool activeSelfValue = true;
-        [NonSerialized] internal bool asset;
-        [NonSerialized] internal readonly List<Component> components = new List<Component>();
+        internal bool activeSelfValue = true;
+        internal bool asset;
+        internal readonly List<Component> components = new List<Component>();
 
         public GameObject(string name)
         {
@@ -185,11 +180,7 @@ namespace UnityEngine
 
         public Transform transform => owner.transform;
 
-        public string tag
-        {
-            get => owner.tag;
-            set => owner.tag = value;
-        }
+        public string tag => owner.tag;
 
         public override string name
         {

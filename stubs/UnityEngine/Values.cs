@@ -19,7 +19,6 @@ namespace UnityEngine
 
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
-        public override string ToString() => $"({x:0.##}, {y:0.##})";
     }
 
     public struct Vector3
@@ -33,10 +32,6 @@ namespace UnityEngine
             this.x = x;
             this.y = y;
             this.z = z;
-        }
-
-        public Vector3(float x, float y) : this(x, y, 0f)
-        {
         }
 
         public static Vector3 zero => new Vector3(0f, 0f, 0f);
@@ -56,9 +51,7 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
         // Equal when closer than the engine's tolerance.
@@ -67,13 +60,10 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Vector3 v && x == v.x && y == v.y && z == v.z;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
 
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
         /// <summary>The unsigned angle in degrees between two directions.</summary>
         public static float Angle(Vector3 from, Vector3 to)
@@ -83,7 +73,7 @@ namespace UnityEngine
             {
                 return 0f;
             }
-            return (float)(Math.Acos(Mathf.Clamp(Dot(from, to) / m, -1f, 1f)) * Mathf.Rad2Deg);
+            return (float)(Math.Acos(Mathf.Clamp((from.x * to.x + from.y * to.y + from.z * to.z) / m, -1f, 1f)) * Mathf.Rad2Deg);
         }
 
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
@@ -121,8 +111,6 @@ namespace UnityEngine
         public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
 
         public static Color LerpUnclamped(Color x, Color y, float t) => x + (y + x * -1f) * t;
-
-        public override string ToString() => $"RGBA({r:0.###}, {g:0.###}, {b:0.###}, {a:0.###})";
     }
 
     public static class Mathf
