@@ -29,14 +29,14 @@ public static class Program
             }
             switch (words[0])
             {
-                case "tap" when words.Length == 3:
-                    Host.Tap(Number(words[1]), Number(words[2]));
+                case "tap" when words.Length == 3 && Number(words[1], out float x) && Number(words[2], out float y):
+                    Host.Tap(x, y);
                     break;
-                case "drag" when words.Length == 3:
-                    Host.Drag(Number(words[1]), Number(words[2]));
+                case "drag" when words.Length == 3 && Number(words[1], out float x) && Number(words[2], out float y):
+                    Host.Drag(x, y);
                     break;
-                case "wait" when words.Length == 2:
-                    Host.Wait(Number(words[1]));
+                case "wait" when words.Length == 2 && Number(words[1], out float seconds):
+                    Host.Wait(seconds);
                     break;
                 case "show":
                     foreach (string item in Host.Screen())
@@ -58,8 +58,8 @@ public static class Program
         Host.Focus(false);
     }
 
-    private static float Number(string word)
+    private static bool Number(string word, out float number)
     {
-        return float.Parse(word, CultureInfo.InvariantCulture);
+        return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
     }
 }
