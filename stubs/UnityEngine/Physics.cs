@@ -71,7 +71,7 @@ namespace UnityEngine
         {
             hitInfo = default;
             float nearest = float.MaxValue;
-            foreach (Collider c in Host.objects.ToList().SelectMany(go => go.components.OfType<Collider>()))
+            foreach (Collider c in Host.objects.SelectMany(go => go.components.OfType<Collider>()))
             {
                 if (!c.Live || c.isTrigger)
                 {
