@@ -55,8 +55,7 @@ public class MenuTests
         Play.Start("ShowTutorial=1");
         Play.StartRound();
         Play.WaitUntil(() => Play.TapABlock() && Play.Number("Score") >= 150, 60f);
-        Play.WaitUntil(() => GameController.gameOver, 60f);
-        Play.Wait(2f);
+        Play.WaitForGameOver();
 
         Assert.NotNull(Play.Text("RateQuestion"));
         Assert.DoesNotContain("interstitial", Play.Printed);
@@ -75,8 +74,7 @@ public class MenuTests
 
         Play.StartRound();
         Play.WaitUntil(() => Play.TapABlock() && Play.Number("Score") >= 2, 20f);
-        Play.WaitUntil(() => GameController.gameOver, 60f);
-        Play.Wait(2f);
+        Play.WaitForGameOver();
         string score = Play.Text("GameOverScore");
         Play.Tap("ShareButton");
         Assert.Contains("share: OMG! I just crushed " + score + " Blocks", Play.Printed);

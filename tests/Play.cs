@@ -73,6 +73,12 @@ public static class Play
     public static void RoundToGameOver()
     {
         StartRound();
+        WaitForGameOver();
+    }
+
+    /// <summary>Waits for the round to end and its game-over screen to settle.</summary>
+    public static void WaitForGameOver()
+    {
         WaitUntil(() => GameController.gameOver, 60f);
         Host.Wait(2f);
     }

@@ -182,8 +182,7 @@ public class RoundTests
         Play.Start("ShowTutorial=1 WeightLevelProgress=99");
         Play.StartRound();
         Play.WaitUntil(() => Play.TapABlock() && Play.Number("Score") >= 1, 20f);
-        Play.WaitUntil(() => GameController.gameOver, 60f);
-        Play.Wait(2f);
+        Play.WaitForGameOver();
         Assert.Equal(1, Play.Saved("WeightLevel"));
         Assert.Equal(0, Play.Saved("WeightLevelProgress"));
         Play.Continue();
@@ -204,8 +203,7 @@ public class RoundTests
         Play.WaitUntil(() => Play.TapABlock() && Play.Number("Score") >= 3, 20f);
         int score = Play.Number("Score");
 
-        Play.WaitUntil(() => Play.Boxes("ContinueButton").Count == 1, 60f);
-        Play.Wait(1f);
+        Play.WaitForGameOver();
         Assert.Equal(score.ToString(), Play.Text("GameOverScore"));
         Assert.Equal("BEST: " + score, Play.Text("Best"));
         Assert.Equal("NEW HIGH SCORE!", Play.Text("NewHighScore"));
