@@ -106,7 +106,6 @@ public class GameController : MonoBehaviour {
     public Transform scaleIndicator;
     private float scaleIndicatorTarget;
     private bool camIsMovingDown;
-    private float camMoveStartY;
 
     public GameObject damageIndicator;
 
@@ -451,10 +450,9 @@ public class GameController : MonoBehaviour {
 
             Duration = 0.5f,
 
-            RetrieveStart = (tform, last) => camMoveStartY = tform.localPosition.y,
+            RetrieveStart = (tform, last) => tform.localPosition.y,
 
-            // The end is read every frame, so it is taken from the start: the camera climbs 20.
-            RetrieveEnd = (tform) => (camMoveStartY + 20),
+            RetrieveEnd = (tform) => (tform.localPosition.y + 20),
 
             OnUpdate = (tform, val) =>
             {

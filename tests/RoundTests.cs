@@ -48,6 +48,9 @@ public class RoundTests
         Play.TapBlock(slot);
         Assert.Contains("DamageNumber: \"-1\"", Play.Screen);
         Assert.Equal((before - 1).ToString(), weight.text);
+        // The number rises a little and stays in view while it fades.
+        Play.Wait(0.3f);
+        Assert.Contains("DamageNumber: \"-1\"", Play.Screen);
         Play.WaitUntil(() =>
         {
             if (lower.activeSelf)

@@ -1,5 +1,5 @@
 // Stand-in for the MovementEffects movement add-on: an Effect moves a value of an object from a
-// start to an end over its duration (the end is read again every frame); a Sequence runs effects
+// start to an end over its duration (both read once, when the effect starts); a Sequence runs effects
 // in order while its ContinueIf holds. Values are floats, Vector3s or Colors. Runs on Timing.
 using System;
 using System.Collections.Generic;
@@ -50,6 +50,7 @@ namespace MovementEffects
             foreach (Effect<T, U> effect in effects)
             {
                 U start = effect.RetrieveStart(reference, last);
+                U end = effect.RetrieveEnd(reference);
                 float elapsed = 0f;
                 float percent = 0f;
                 while (percent < 1f)
@@ -62,7 +63,7 @@ namespace MovementEffects
                     elapsed += Time.deltaTime;
                     percent = Progress(elapsed, effect.Duration);
                     float eased = effect.CalculatePercentDone == null ? percent : effect.CalculatePercentDone(percent);
-                    last = Lerp(start, effect.RetrieveEnd(reference), eased);
+                    last = Lerp(start, end, eased);
                     effect.OnUpdate(reference, last);
                 }
                 effect.OnDone?.Invoke(reference);
