@@ -175,6 +175,7 @@ public static class GameScene
         miniWheel.miniWheel1 = Make("WheelRing", menu.miniWheel.transform, 0f, 0f, 0f);
         miniWheel.miniWheel2 = Make("WheelHub", menu.miniWheel.transform, 0f, 0f, 0f);
         menu.exklamationGO = Inactive(Make("Sparkle", menu.miniWheel.transform, 0f, 0f, -0.1f));
+        menu.exklamationGO.AddComponent<RotateSimple>().speed = 90f;
         menu.clockBtn = Inactive(Button("OfflineShopButton", mainMenu.transform, 3.5f, 3.5f, 0f, game.OfflineBtnPressed, 1.6f, 1.6f));
         ClockButton clock = menu.clockBtn.AddComponent<ClockButton>();
         clock.clockB1 = Make("MinuteHand", menu.clockBtn.transform, 0f, 0f, 0f).transform;

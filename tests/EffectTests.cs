@@ -17,7 +17,10 @@ public class EffectTests
         float hand = clock.clockB1.localEulerAngles.z;
         float ring = wheel.miniWheel1.transform.localEulerAngles.z;
         float alpha = tapToPlay.color.a;
+        Transform sparkle = One<MainMenu>().exklamationGO.transform;
+        float sparkleAngle = sparkle.localEulerAngles.z;
         Play.Wait(0.5f);
+        Assert.NotEqual(sparkleAngle, sparkle.localEulerAngles.z);
         Assert.NotEqual(hand, clock.clockB1.localEulerAngles.z);
         Assert.NotEqual(ring, wheel.miniWheel1.transform.localEulerAngles.z);
         Assert.NotEqual(alpha, tapToPlay.color.a);
