@@ -112,9 +112,8 @@ public class HelperBase : MonoBehaviour
         {
             basePower = 0;
         }
-        // Levels 1 to 3 take 0.4 s off per level: 1.6, 1.2, 0.8. Levels 4 and up load as 0.4 s.
-        // UpgradePower instead sets 0.35 s at level 4 and above, so a loaded level fires at a
-        // different rate than a freshly bought one.
+        // Levels 1 to 3 take 0.4 s off per level: 1.6, 1.2, 0.8. Levels 4 and up load as 0.35 s,
+        // the same as UpgradePower sets.
         if (basePower == 0)
         {
             baseWaitTime = 1.6f;
@@ -125,7 +124,7 @@ public class HelperBase : MonoBehaviour
         }
         else
         {
-            baseWaitTime = 0.4f;
+            baseWaitTime = 0.35f;
         }
         upgradeText.text = (defaultPrice + upgradePrice * basePower).ToString();
         if (basePower > 0)

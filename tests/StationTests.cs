@@ -40,6 +40,19 @@ public class StationTests
         Assert.Equal(55, Play.Saved("BasePower1"));
     }
 
+    [Fact]
+    public void AStationLoadedAtLevelFourFiresAsFastAsOneBoughtToIt()
+    {
+        Play.Start("ShowTutorial=1 GemCount=100 BasePower1=3 BasePower2=4");
+        Play.Tap("Upgrade1");
+        Assert.Equal("4", Play.Text("Level1"));
+
+        HelperBase[] stations = Object.FindObjectsOfType<HelperBase>();
+        HelperBase bought = stations.Single(s => s.helperNumber == 1);
+        HelperBase loaded = stations.Single(s => s.helperNumber == 2);
+        Assert.Equal(bought.baseWaitTime, loaded.baseWaitTime);
+    }
+
     [Theory]
     [InlineData(7, typeof(Helper2))]
     [InlineData(11, typeof(Rocket))]
