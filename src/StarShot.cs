@@ -63,7 +63,7 @@ public class StarShot : MonoBehaviour {
 		// straight 0.6 second flight.
 		starSequence = new Sequence<Transform, float> {
 			Effects = new[] { starEffect1, starEffect2 },
-			Reference = this.transform,
+			Reference = starSprite.transform,
 			ContinueIf = (me) => me != null // Stop tracking if the object is destroyed
 		};
 
