@@ -18,7 +18,7 @@ public class InternetTime : MonoBehaviour
 			// Sets leap indicator 0, version 3, mode 3 (client) in the NTP request header.
 			ntpData[0] = 0x1B;
 			IPAddress[] addresses = Dns.GetHostEntry(ntpServer).AddressList;
-			Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+			using Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 			socket.Connect(new IPEndPoint(addresses[0], 123));
 			socket.ReceiveTimeout = 1000;
 			socket.Send(ntpData);
