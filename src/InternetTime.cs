@@ -45,6 +45,6 @@ public class InternetTime : MonoBehaviour
 	{
 		// Returns seconds, unlike NtpTime which returns milliseconds, so the two cannot be
 		// compared directly.
-		return (System.DateTime.Now - new System.DateTime(1900, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
+		return (System.DateTime.UtcNow - new System.DateTime(1900, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
 	}
 }
