@@ -416,7 +416,7 @@ public class BonusWheel : MonoBehaviour
     }
 
     private void ChangeTextMesh() {
-        int multi = pickedMulti / multiplier;
+        int multi = pickedMulti;
         // pickedWorth already includes the multiplier, so dividing by it gives back the base worth
         // that the sound lookup expects.
         int worth = pickedWorth / multiplier;
