@@ -464,6 +464,7 @@ public class BonusWheel : MonoBehaviour
     public void BackBtnPressed() {
         if (GameController.canClickButtons) {
             soundC.PlaySound("button");
+            Timing.KillCoroutines("WaitAndWobbleBonus");
             gameC.BackFromBonusWheel();
             Destroy(gameObject);
         }
