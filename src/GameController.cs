@@ -2118,6 +2118,7 @@ public class GameController : MonoBehaviour {
     {
         Destroy(ratePopupGO);
         showRatePopup = false;
+        showingRatePopup = false;
         CryptoPlayerPrefs.SetInt("ShowPopup", 0);
         RateBtn();
     }
@@ -2127,6 +2128,7 @@ public class GameController : MonoBehaviour {
         Destroy(ratePopupGO);
         soundC.PlaySound("button");
         showRatePopup = false;
+        showingRatePopup = false;
         CryptoPlayerPrefs.SetInt("ShowPopup", 0);
     }
 
