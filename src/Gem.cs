@@ -25,6 +25,8 @@ public class Gem : MonoBehaviour
     Vector3 gemCountTarget;
     public GameObject shadow;
     bool canBeHit = false;
+    // Counts this gem's lives in the pool, so a timer from an earlier life leaves the new one be.
+    int spawnNumber = 0;
 
     Collider thisCollider;
 
@@ -130,9 +132,10 @@ public class Gem : MonoBehaviour
         Movement.Run(transform, gemSpawnSequence);
         Movement.Run(transform, gemMoveXEffect);
 
+        spawnNumber++;
         // With the tutorial showing, gems wait to be hit and are never collected automatically.
         if (!GameController.showTutorial)
-            Timing.RunCoroutine(GemAutoCollect());
+            Timing.RunCoroutine(GemAutoCollect(spawnNumber));
     }
 
     void EnableShadow()
@@ -160,13 +163,13 @@ public class Gem : MonoBehaviour
         }
     }
 
-    IEnumerator<float> GemAutoCollect()
+    IEnumerator<float> GemAutoCollect(int spawn)
     {
         // Counted from spawn, so with about 0.3s of landing the gem lies on the floor for roughly
         // 4.2 to 5.2 seconds.
         yield return Timing.WaitForSeconds(Random.Range(4.5f, 5.5f));
 
-        if (canBeHit)
+        if (canBeHit && spawn == spawnNumber)
             GotHit();
 
     }
