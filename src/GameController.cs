@@ -766,7 +766,7 @@ public class GameController : MonoBehaviour {
                 {
                     showingOfflinePopup = true;
 
-                    int gems = (int)((float)timeDiff * 0.5f);
+                    int gems = (int)(timeDiff * 0.5f);
 
                     GameObject tmp = Instantiate(offlinePopupGO, new Vector3(0f, Camera.main.transform.position.y + 1.25f, -9.36f), Quaternion.identity);
 
@@ -882,7 +882,7 @@ public class GameController : MonoBehaviour {
 
             // The power gauge fills linearly from y -0.75 at 0 taps to 3.7 at 75 taps. Example: 30
             // taps puts it at about 1.03.
-            scaleIndicatorTarget = -0.75f + (4.45f * ((float)tapCounter / 75f));
+            scaleIndicatorTarget = -0.75f + (4.45f * (tapCounter / 75f));
 
             scaleIndicator.localPosition = new Vector3(scaleIndicator.localPosition.x, scaleIndicatorTarget, scaleIndicator.localPosition.z);
 
@@ -1718,7 +1718,7 @@ public class GameController : MonoBehaviour {
             {
                 tmpArrayNo = weightLevelArray.Length - 1;
             }
-            float tmpPercentage = ((float)weightLevelProgress / weightLevelArray[tmpArrayNo]);
+            float tmpPercentage = (weightLevelProgress / weightLevelArray[tmpArrayNo]);
 
 
 
@@ -1744,7 +1744,7 @@ public class GameController : MonoBehaviour {
                 // 500, progress 450, score 80 gives a level up with progress 0, and the indicator
                 // moves to full.
                 weightLevelProgress += score;
-                tmpPercentage = (float)weightLevelProgress / weightLevelArray[tmpArrayNo];
+                tmpPercentage = weightLevelProgress / weightLevelArray[tmpArrayNo];
                 if (tmpPercentage >= 1)
                 {
                     tmpPercentage = 1;

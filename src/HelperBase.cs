@@ -200,7 +200,7 @@ public class HelperBase : MonoBehaviour
             PoolManager.Pools["MainPool"].Spawn(upgradeParticles.transform, base.transform.position + new Vector3(0f, 0f, 1f), Quaternion.identity);
             // The price is computed with the old level. basePower is only incremented after the
             // gems are deducted, so the order matters.
-            GameController.gemCount = (int)GameController.gemCount - (defaultPrice + upgradePrice * basePower);
+            GameController.gemCount = GameController.gemCount - (defaultPrice + upgradePrice * basePower);
             gameC.gemCountText.text = GameController.gemCount.ToString() + " x";
             basePower++;
             // After 1.6 s and three upgrades this reaches 0.4 s by subtraction. From level 4 on it
@@ -263,7 +263,7 @@ public class HelperBase : MonoBehaviour
     {
         if (!GameController.showTutorial)
         {
-            CryptoPlayerPrefs.SetInt("GemCount", (int)GameController.gemCount);
+            CryptoPlayerPrefs.SetInt("GemCount", GameController.gemCount);
             if (helperNumber == 1)
             {
                 CryptoPlayerPrefs.SetInt("BasePower1", basePower);

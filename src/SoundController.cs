@@ -130,7 +130,7 @@ public class SoundController : MonoBehaviour {
 	public void PlayClearBonus(int pitchMulti) {
 		// 1.05946 is about one semitone, so pitchMulti 1 plays at pitch 1 and pitchMulti 3 about
 		// two semitones up (about 1.12).
-		clearBonus.pitch = Mathf.Pow (1.05946f, (float)(pitchMulti - 1));
+		clearBonus.pitch = Mathf.Pow (1.05946f, pitchMulti - 1);
 		clearBonus.Play ();
 	}
 
@@ -145,7 +145,7 @@ public class SoundController : MonoBehaviour {
 
 	public void PlayDropAlertSound(int pitchMulti) {
 		// Unlike PlayClearBonus there is no minus one here, so pitchMulti 0 gives pitch 1.
-		dropAlert.pitch = Mathf.Pow (1.05946f, (float)pitchMulti);
+		dropAlert.pitch = Mathf.Pow (1.05946f, pitchMulti);
 		dropAlert.Play ();
 	}
 }
