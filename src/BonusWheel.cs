@@ -416,11 +416,10 @@ public class BonusWheel : MonoBehaviour
     }
 
     private void ChangeTextMesh() {
-        int multi = pickedMulti;
         // pickedWorth already includes the multiplier, so dividing by it gives back the base worth
         // that the sound lookup expects.
         int worth = pickedWorth / multiplier;
-        soundC.PlayBonusWheelSound(multi, worth);
+        soundC.PlayBonusWheelSound(pickedMulti, worth);
         // The payout is the product of both picks. For example, a multi of 3 and a base worth of 5
         // with multiplier 2 gives 3 * 10 = 30 gems.
         gemCountText.text = ((pickedMulti * pickedWorth)).ToString();

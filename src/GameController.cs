@@ -789,8 +789,6 @@ public class GameController : MonoBehaviour {
     {
         if (sessionRoundsPlayed != 0)
         {
-            string tmp1 = ("lastSession");
-
             Dictionary<string, object> tmp = new Dictionary<string, object>();
             tmp.Add("sessionRoundsPlayed", sessionRoundsPlayed);
             tmp.Add("roundsPlayed", roundsPlayed);
@@ -800,7 +798,7 @@ public class GameController : MonoBehaviour {
             tmp.Add("BasePower2", CryptoPlayerPrefs.GetInt("BasePower2", 0));
             tmp.Add("BasePower3", CryptoPlayerPrefs.GetInt("BasePower3", 0));
 
-            UnityEngine.Analytics.Analytics.CustomEvent(tmp1, tmp);
+            UnityEngine.Analytics.Analytics.CustomEvent("lastSession", tmp);
 
             sessionRoundsPlayed = 0;
             CryptoPlayerPrefs.SetInt("SessionRounds", 0);
@@ -1009,11 +1007,9 @@ public class GameController : MonoBehaviour {
 
         colorchangeChecker = 1;
 
-        int i = 0;
-
         // Every active pooled object is despawned, including blocks, gems, particles and damage
         // numbers.
-        for (i = 0; i < PoolManager.Pools["MainPool"].transform.childCount; i++)
+        for (int i = 0; i < PoolManager.Pools["MainPool"].transform.childCount; i++)
         {
             if (PoolManager.Pools["MainPool"].transform.GetChild(i).gameObject.activeInHierarchy == true)
             {
@@ -1710,9 +1706,7 @@ public class GameController : MonoBehaviour {
 
 
 
-            int tmpArrayNo = 0;
-
-            tmpArrayNo = (int)weightLevel;
+            int tmpArrayNo = (int)weightLevel;
             // Weight levels beyond the table reuse its last threshold.
             if (tmpArrayNo >= weightLevelArray.Length)
             {
