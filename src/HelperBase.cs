@@ -3,7 +3,6 @@ using MovementEffects;
 using PathologicalGames;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -197,7 +196,7 @@ public class HelperBase : MonoBehaviour
         if (GameController.gemCount >= defaultPrice + upgradePrice * basePower && basePower < maxLevel)
         {
             soundC.PlaySound("upgrade");
-            PoolManager.Pools["MainPool"].Spawn(upgradeParticles.transform, base.transform.position + new Vector3(0f, 0f, 1f), Quaternion.identity);
+            PoolManager.Pools["MainPool"].Spawn(upgradeParticles.transform, transform.position + new Vector3(0f, 0f, 1f), Quaternion.identity);
             // The price is computed with the old level. basePower is only incremented after the
             // gems are deducted, so the order matters.
             GameController.gemCount = GameController.gemCount - (defaultPrice + upgradePrice * basePower);
@@ -602,8 +601,8 @@ public class HelperBase : MonoBehaviour
     /// </summary>
     private void SetupLevelIndicators()
     {
-        int num = (basePower + 1) / 4;
-        int num2 = (basePower + 1) / 4 - 1;
+        int nextIndicatorIndex = (basePower + 1) / 4;
+        int activeIndicatorIndex = (basePower + 1) / 4 - 1;
         // At the maximum, or when basePower + 1 is a multiple of 4, no partial next indicator is
         // shown.
         if (basePower == maxLevel || (basePower + 1) % 4 == 0)
@@ -616,16 +615,16 @@ public class HelperBase : MonoBehaviour
             {
                 nextIndicatorSprite.gameObject.SetActive(true);
             }
-            nextIndicatorSprite.sprite = indicatorSprites[num];
+            nextIndicatorSprite.sprite = indicatorSprites[nextIndicatorIndex];
         }
-        // Below level 3 num2 is negative, so there is no active indicator yet.
-        if (num2 >= 0)
+        // Below level 3 activeIndicatorIndex is negative, so there is no active indicator yet.
+        if (activeIndicatorIndex >= 0)
         {
             if (!activeIndicatorSprite.gameObject.activeInHierarchy)
             {
                 activeIndicatorSprite.gameObject.SetActive(true);
             }
-            activeIndicatorSprite.sprite = indicatorSprites[num2];
+            activeIndicatorSprite.sprite = indicatorSprites[activeIndicatorIndex];
         }
         else
         {

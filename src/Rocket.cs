@@ -129,7 +129,7 @@ public class Rocket : MonoBehaviour {
 		hp.SetParticleColors(particleColors[number]);
 		soundC.PlaySound("helperHit");
 		// Despawned immediately, unlike Laser and RedShot which wait first.
-		PoolManager.Pools["MainPool"].Despawn(base.transform);
+		PoolManager.Pools["MainPool"].Despawn(transform);
 	}
     /// <summary>
     /// Gems touched in flight are collected, but not after game over.
