@@ -290,11 +290,11 @@ namespace UnityEngine
         }
 
         /// <summary>Sends a message to all scripts on an object, as the engine's SendMessage does.</summary>
-        internal static void SendToObject(GameObject go, string message)
+        internal static void SendToObject(GameObject go, string message, params object[] args)
         {
             foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
             {
-                Send(b, message);
+                Send(b, message, args);
             }
         }
 
@@ -361,14 +361,8 @@ namespace UnityEngine
 
         private static void SendContact(Collider a, Collider b)
         {
-            foreach (MonoBehaviour s in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-            {
-                Send(s, "OnTriggerEnter", b);
-            }
-            foreach (MonoBehaviour s in b.gameObject.components.OfType<MonoBehaviour>().ToList())
-            {
-                Send(s, "OnTriggerEnter", a);
-            }
+            SendToObject(a.gameObject, "OnTriggerEnter", b);
+            SendToObject(b.gameObject, "OnTriggerEnter", a);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
