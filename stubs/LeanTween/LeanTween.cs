@@ -161,9 +161,9 @@ public static class LeanTween
         switch (type)
         {
             case LeanTweenType.easeOutQuart:
-                return 1f - Mathf.Pow(1f - t, 4f);
+                return Extensions.Easing.Pow4Out(t);
             case LeanTweenType.easeOutQuint:
-                return 1f - Mathf.Pow(1f - t, 5f);
+                return Extensions.Easing.Pow5Out(t);
             case LeanTweenType.easeOutExpo:
                 return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
             case LeanTweenType.easeOutCirc:
@@ -171,7 +171,7 @@ public static class LeanTween
             case LeanTweenType.easeInOutSine:
                 return (float)(-(Math.Cos(Math.PI * t) - 1) / 2);
             case LeanTweenType.easeOutBounce:
-                return Curves.BounceOut(t);
+                return Extensions.Easing.BounceOut(t);
             default:
                 return t;
         }
