@@ -39,15 +39,15 @@ namespace MovementEffects
 
         public static void Run<T, U>(T reference, Sequence<T, U> sequence, string tag)
         {
-            Timing.RunCoroutine(Play(reference, sequence, sequence.Effects), Segment.Update, tag);
+            Timing.RunCoroutine(Play(reference, sequence), Segment.Update, tag);
         }
 
-        private static IEnumerator<float> Play<T, U>(T reference, Sequence<T, U> sequence, Effect<T, U>[] effects)
+        private static IEnumerator<float> Play<T, U>(T reference, Sequence<T, U> sequence)
         {
             object owner = sequence.Reference;
             T checkedObject = owner == null ? reference : sequence.Reference;
             U last = default;
-            foreach (Effect<T, U> effect in effects)
+            foreach (Effect<T, U> effect in sequence.Effects)
             {
                 U start = effect.RetrieveStart(reference, last);
                 U end = effect.RetrieveEnd(reference);

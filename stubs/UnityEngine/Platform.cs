@@ -41,7 +41,7 @@ namespace UnityEngine
 
     public class AndroidJavaObject
     {
-        private readonly string name;
+        protected readonly string name;
 
         public AndroidJavaObject(string name)
         {
@@ -56,16 +56,13 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        private readonly string className;
-
         public AndroidJavaClass(string className) : base(className)
         {
-            this.className = className;
         }
 
         public T GetStatic<T>(string fieldName) where T : AndroidJavaObject
         {
-            return (T)new AndroidJavaObject(className + "." + fieldName);
+            return (T)new AndroidJavaObject(name + "." + fieldName);
         }
     }
 
